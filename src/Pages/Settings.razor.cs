@@ -3,6 +3,7 @@ using Blazored.Toast.Services;
 using EvsaTecDesignLanguage.Blazor.Components.Shared;
 
 using CyvaVel.Blazor.Client.Components;
+using CyvaVel.Blazor.Client.Helpers;
 using CyvaVel.Blazor.Shared;
 
 using Microsoft.AspNetCore.Authorization;
