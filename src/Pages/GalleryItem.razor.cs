@@ -16,7 +16,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using System.Net.Http.Headers;
-using CoatsDigitalDesignLanguage.Blazor.Components.Shared;
+using EvsaTecDesignLanguage.Blazor.Components.Shared;
 
 namespace CyvaVel.Blazor.Client.Pages
 {
@@ -79,11 +79,11 @@ namespace CyvaVel.Blazor.Client.Pages
             else
             {
                 builder.OpenComponent<EditForm>(5);
-                builder.AddComponentParameter(6, "Model", gItem);
+                builder.AddComponentParameter(6, "EditContext", editContext);
                 builder.AddComponentParameter(7, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, UpdateGalleryItem));
                 builder.AddComponentParameter(8, "OnInvalidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleInvalidSubmit));
                 // The EditForm's context argument is ignored. The fields bind directly to gItem,
-                // the same object passed as Model.
+                // the model of the editContext passed in, which Save validates.
                 builder.AddAttribute(9, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder => BuildFormFields(formBuilder)));
                 builder.CloseComponent();
             }
@@ -337,7 +337,7 @@ namespace CyvaVel.Blazor.Client.Pages
                 ToastService.ShowError("Error: " + ERR.Message, "Something went wrong on our side.");
             }
             
-            editContext = new EditContext(gItem);
+            if (gItem != null) editContext = new EditContext(gItem);
         }
 
         void OnSystemChanged(List<string> newSystems)
