@@ -36,6 +36,7 @@ namespace CyvaVel.Blazor.Client.Pages
 		[Inject] IUserService _UserService { get; set; }
 		[Inject] IOrganisationService _OrganisationService { get; set; }
 		[Inject] AuthenticationStateProvider Auth { get; set; }
+		[Inject] IConfiguration Configuration { get; set; }
 
 		private Claim[] ClaimsArray;
 
@@ -204,7 +205,7 @@ namespace CyvaVel.Blazor.Client.Pages
 			timezone = await JSRuntime.InvokeAsync<string>("getTimezone");
 
 			// IP Address
-			userIpAddress = await HttpClient.GetStringAsync("https://api.ipify.org");
+			userIpAddress = await HttpClient.GetStringAsync(Configuration["About:IpAddressUrl"]);
 
 			// Speed Test
 			await RunDownloadSpeedTest();
@@ -243,7 +244,7 @@ namespace CyvaVel.Blazor.Client.Pages
 			string cacheBuster = $"nocache={DateTime.UtcNow.Ticks}";
 
 			stopwatch.Start();
-			var fileBytes = await HttpClient.GetByteArrayAsync("https://cdn.example/v1/images/bg.png?" + cacheBuster);
+			var fileBytes = await HttpClient.GetByteArrayAsync(Configuration["About:DownloadTestUrl"] + "?" + cacheBuster);
 			stopwatch.Stop();
 
 			Duration = stopwatch.Elapsed.TotalSeconds;
