@@ -325,10 +325,10 @@ namespace CyvaVel.Blazor.Client.Pages
                 decodedPayload = FieldHelper.DecodeBase64(gItem.payloadExample);
 
 
-                // Splitting on ',' turns an empty string into a one-element list holding "". A
-                // value such as "A,B" gives ["A", "B"].
-                system = gItem.system.Split(',').ToList();
-                tags = gItem.tags.Split(',').ToList();
+                // Empty pieces are dropped, so an empty string gives an empty list and no stray
+                // comma is joined in later. A value such as "A,B" gives ["A", "B"].
+                system = gItem.system.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+                tags = gItem.tags.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
             }
             catch (Exception ERR)
             {
