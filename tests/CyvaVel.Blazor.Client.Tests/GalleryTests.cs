@@ -135,7 +135,7 @@ public class GalleryItemTests : ClientTestContext
         var app = Open("/gallery/unknown-id");
 
         app.WaitForAssertion(() => Assert.Contains("Something went wrong on our side.", ToastText));
-        Assert.Contains("Loading", app.Markup);
+        Assert.Empty(app.FindAll("form"));
     }
 
     [Fact]
