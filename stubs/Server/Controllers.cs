@@ -1,7 +1,7 @@
 // Stand-in for the product server's API: what the client's pages ask, answered from the Store.
 using System.Diagnostics;
 using System.Net.Http.Headers;
-using System.Text;
+using CyvaVel.Blazor.Client.Helpers;
 using CyvaVel.Blazor.Shared;
 using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.Mvc;
@@ -105,7 +105,7 @@ namespace StandInServer
             string failure = null;
             try
             {
-                var payload = Encoding.UTF8.GetString(Convert.FromBase64String(webHook.payloadExample ?? string.Empty));
+                var payload = FieldHelper.DecodeBase64(webHook.payloadExample);
                 var request = new HttpRequestMessage(HttpMethod.Post, subscription.destinationInfo.url)
                 {
                     Content = new StringContent(payload, MediaTypeHeaderValue.Parse(string.IsNullOrEmpty(webHook.contentType) ? "application/json" : webHook.contentType))
