@@ -199,6 +199,12 @@ namespace CyvaVel.Blazor.Client.Pages
 			// Replaces the injected client with the factory's default client. Both requests below
 			// use absolute URLs.
 			HttpClient = HttpClientFactory.CreateClient();
+
+			// Subscribed before the first await, so a Dispose that runs while an await is still
+			// pending always finds the handlers to remove.
+			_OrganisationService.OnDataChanged += OnOrgRefresh;
+			_UserService.OnDataChanged += OnUserRefresh;
+
 			ClaimsArray = (await Auth.GetAuthenticationStateAsync()).User.Claims.ToArray();
 
 			browserLanguage = await JSRuntime.InvokeAsync<string>("getBrowserLanguage");
@@ -209,11 +215,6 @@ namespace CyvaVel.Blazor.Client.Pages
 
 			// Speed Test
 			await RunDownloadSpeedTest();
-
-			// If an earlier await throws, these lines are never reached. The matching -= in
-			// Dispose is then a no-op.
-			_OrganisationService.OnDataChanged += OnOrgRefresh;
-			_UserService.OnDataChanged += OnUserRefresh;
 
 			Organisation = _OrganisationService.OrganisationViewModel ?? new DiscoveryOrganisation();
 			User = _UserService.UserViewModel ?? new DiscoveryUser();

@@ -153,8 +153,16 @@ namespace CyvaVel.Blazor.Client.Pages
 
         protected override async Task OnInitializedAsync()
         {
-            // GetFromJsonAsync throws on a non-success status code, which leaves item null.
-            item = await http.GetFromJsonAsync<SettingsItemDTO>("api/settings");
+            // GetFromJsonAsync throws on a non-success status code or a failed request; the catch
+            // leaves item null, so the page stays on the loading indicator.
+            try
+            {
+                item = await http.GetFromJsonAsync<SettingsItemDTO>("api/settings");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine($"Error: {ex.Message}");
+            }
         }
 
         /// <summary>

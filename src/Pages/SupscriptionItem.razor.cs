@@ -393,13 +393,11 @@ namespace CyvaVel.Blazor.Client.Pages
             builder.CloseElement();
             builder.AddMarkupContent(194, "\r\n                ");
             builder.OpenElement(195, "button");
-            builder.AddAttribute(196, "type", "button");
+            // A submit button: the EditForm validates _item first and calls UpdateItem through
+            // OnValidSubmit, or HandleInvalidSubmit when validation fails.
+            builder.AddAttribute(196, "type", "submit");
             builder.AddAttribute(197, "class", "btn btn-success");
-            // This calls UpdateItem directly through onclick instead of through the EditForm's
-            // OnValidSubmit.
-            builder.AddAttribute(198, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, UpdateItem));
             builder.AddAttribute(199, "data-qa", "UpdateItem-Button");
-            builder.AddEventPreventDefaultAttribute(200, "onclick", true);
             builder.AddContent(201, "Save");
             builder.CloseElement();
             builder.CloseElement();
@@ -584,7 +582,7 @@ namespace CyvaVel.Blazor.Client.Pages
             {
                 // The token cancels the POST after 30 seconds. Cancellation surfaces as
                 // OperationCanceledException, which includes TaskCanceledException.
-                CancellationTokenSource ct = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+                using CancellationTokenSource ct = new CancellationTokenSource(TimeSpan.FromSeconds(30));
 
                 // The current unsaved _item is sent, so a test uses whatever is in the form,
                 // including edits that have not been saved.
@@ -623,7 +621,7 @@ namespace CyvaVel.Blazor.Client.Pages
         /// </summary>
         private void HandleInvalidSubmit(EditContext context)
         {
-            ToastService.ShowError("Error", $"Please review the validation summary.");
+            ToastService.ShowError($"Please review the validation summary.", "Error");
         }
 
 

@@ -1,5 +1,8 @@
 using Bunit;
 using CyvaVel.Blazor.Client.Pages;
+using EvsaTecDesignLanguage.Blazor.Services.Organisation;
+using EvsaTecDiscovery.Types;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace CyvaVel.Blazor.Client.Tests;
 
@@ -27,5 +30,30 @@ public class AboutTests : ClientTestContext
         Assert.Contains(rows, r => r.StartsWith("Organisation Name") && r.EndsWith("Example Organisation"));
         Assert.Contains(rows, r => r.StartsWith("Organisation Description") && r.EndsWith("Keeps the gallery"));
         Assert.Contains("GET /v1/images/bg.png?nocache=", Api.Requests.Last().Key);
+    }
+
+    [Fact]
+    public void Leaving_about_while_it_still_loads_leaves_no_listener_behind()
+    {
+        var language = JSInterop.Setup<string>("getBrowserLanguage");
+        Api.Answer("GET /api/ipaddress", new StringContent("127.0.0.1"));
+        Api.Answer("GET /v1/images/bg.png", new ByteArrayContent(new byte[100]));
+        var organisation = new ListenedOrganisationService();
+        Services.AddScoped<IOrganisationService>(_ => organisation);
+
+        var app = Open("/about");
+        Navigation.NavigateTo("/dashboard");
+        app.WaitForAssertion(() => Assert.NotNull(app.Find("[data-qa=Dashboard-Breadcrumb]")));
+        language.SetResult("en-GB");
+
+        app.WaitForAssertion(() => Assert.Contains(Api.Requests, r => r.Key.StartsWith("GET /v1/images/bg.png")));
+        Assert.False(organisation.Listened);
+    }
+
+    private class ListenedOrganisationService : IOrganisationService
+    {
+        public DiscoveryOrganisation OrganisationViewModel => new();
+        public event Action OnDataChanged;
+        public bool Listened => OnDataChanged != null;
     }
 }

@@ -41,4 +41,16 @@ public class SettingsTests : ClientTestContext
         Assert.Contains("Try later", ToastText);
         Assert.Equal("http://localhost/settings", Navigation.Uri);
     }
+
+    [Fact]
+    public void Failed_load_stays_on_the_loading_indicator()
+    {
+        Api.Answer("GET /api/settings", HttpStatusCode.InternalServerError);
+
+        var app = Open("/settings");
+
+        app.WaitForAssertion(() => Assert.Contains(Api.Requests, r => r.Key == "GET /api/settings"));
+        Assert.Contains("Loading...", app.Find("[role=status]").TextContent);
+        Assert.Empty(app.FindAll("button"));
+    }
 }

@@ -76,6 +76,20 @@ public class SubscriptionItemTests : ClientTestContext
     }
 
     [Fact]
+    public void Save_with_a_required_field_empty_posts_nothing_and_asks_for_a_review()
+    {
+        var app = Open("/subscription/new");
+
+        app.Find("#name").Change("");
+        app.Find("[data-qa=UpdateItem-Button]").Click();
+
+        Assert.Contains("Please review the validation summary.", ToastText);
+        Assert.Equal(2, app.FindAll(".validation-message").Count);
+        Assert.DoesNotContain(Api.Requests, r => r.Key.StartsWith("POST"));
+        Assert.Equal("http://localhost/subscription/new", Navigation.Uri);
+    }
+
+    [Fact]
     public void Refused_save_shows_the_failure_toast_and_stays()
     {
         Api.Answer("GET /api/subscription/s1", Stored);
