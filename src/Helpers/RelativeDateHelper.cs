@@ -48,7 +48,7 @@ namespace CyvaVel.Blazor.Client.Helpers
           
             if (timeSpan <= TimeSpan.FromDays(365))
             {
-                if (timeSpan.Days <= 30)
+                if (timeSpan.Days / 30 <= 1)
                 {
                     return "a month ago"; 
                 }
@@ -57,7 +57,7 @@ namespace CyvaVel.Blazor.Client.Helpers
             }
 
        
-            if (timeSpan.Days <= 365)
+            if (timeSpan.Days / 365 <= 1)
             {
                 return "a year ago";
             }

@@ -20,8 +20,8 @@ namespace CyvaVel.Blazor.Client.Pages
             // "phrase" key becomes an empty string, and the markup then hides the conversation
             // block.
             var query = HttpUtility.ParseQueryString(NavManager.ToAbsoluteUri(NavManager.Uri).Query);
-            // ParseQueryString already decodes the value, so this unescapes it a second time.
-            Phrase = Uri.UnescapeDataString(query.Get("phrase") ?? string.Empty);
+            // ParseQueryString already decodes the value.
+            Phrase = query.Get("phrase") ?? string.Empty;
 
             await base.OnInitializedAsync();
         }

@@ -40,10 +40,10 @@ namespace CyvaVel.Blazor.Client.Pages
         [Parameter]
         public string page { get; set; } = "1";
         /// <summary>
-        /// Throws FormatException when page is not a whole number, and it is read while rendering
-        /// the pager.
+        /// Falls back to 1 when page is not a whole number, as it is read while rendering the
+        /// pager.
         /// </summary>
-        public int pageNumber => int.Parse(page ?? "1");
+        public int pageNumber => int.TryParse(page, out var number) ? number : 1;
         private PagedItems<GalleryItemDTO> pagedGalleryItems { get; set; }
 
         /// <summary>

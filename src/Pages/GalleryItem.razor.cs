@@ -317,6 +317,7 @@ namespace CyvaVel.Blazor.Client.Pages
                     {
                         ToastService.ShowError("Failed to load gallery item. with id=" + Id, "Could not find it");
                         navigation.NavigateTo("/gallery");
+                        return;
                     }
                 }
 

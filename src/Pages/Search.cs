@@ -18,9 +18,9 @@ namespace CyvaVel.Blazor.Client.Pages
         {
             // Extract the search phrase from the querys
             var queryString = HttpUtility.ParseQueryString(NavManager.ToAbsoluteUri(NavManager.Uri).Query);
-            // Keeps the decoded phrase; an absent parameter gives an empty phrase, which hides the
-            // whole result area.
-            Phrase = Uri.UnescapeDataString(queryString.Get("phrase") ?? string.Empty);
+            // ParseQueryString already decodes the phrase; an absent parameter gives an empty
+            // phrase, which hides the whole result area.
+            Phrase = queryString.Get("phrase") ?? string.Empty;
             await base.OnInitializedAsync();
         }
 

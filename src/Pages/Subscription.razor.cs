@@ -40,9 +40,9 @@ namespace CyvaVel.Blazor.Client.Pages
         {
             get
             {
-                // Throws FormatException on non-numeric text such as "abc" and OverflowException
-                // beyond int range; nothing here catches it during rendering.
-                return int.Parse(page ?? "1");
+                // Non-numeric text such as "abc", or a number beyond int range, falls back to 1,
+                // as this is read while rendering.
+                return int.TryParse(page, out var number) ? number : 1;
             }
         }
 
@@ -218,8 +218,7 @@ namespace CyvaVel.Blazor.Client.Pages
             // editing happens on the detail page.
             builder.AddAttribute(37, "class", "btn btn-sm btn-toggle " + (item.enabled ? "active" : ""));
             builder.AddAttribute(38, "data-toggle", "button");
-            // Fixed to "true" whatever the enabled state; only the "active" class reflects it.
-            builder.AddAttribute(39, "aria-pressed", "true");
+            builder.AddAttribute(39, "aria-pressed", item.enabled ? "true" : "false");
             builder.AddAttribute(40, "autocomplete", "off");
             builder.AddAttribute(41, "disabled");
             builder.AddAttribute(42, CssScope);

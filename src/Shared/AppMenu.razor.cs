@@ -86,9 +86,7 @@ public class AppMenu : ComponentBase, IAppMenu
         __builder.AddComponentParameter(51, "class", "nav-link");
         __builder.AddComponentParameter(52, "href", "/swagger");
         __builder.AddComponentParameter(53, "Match", Microsoft.AspNetCore.Components.Routing.NavLinkMatch.All);
-        // This entry reuses the Settings data-qa value, so a test selecting by it matches two
-        // elements.
-        __builder.AddComponentParameter(54, "data-qa", "Settings-Menu-Button");
+        __builder.AddComponentParameter(54, "data-qa", "DeveloperApi-Menu-Button");
         __builder.AddAttribute(55, "ChildContent", (RenderFragment)((__builder2) => {
             __builder2.AddMarkupContent(56, "<span class=\"far fa-file-code fa-fw mr-2\" aria-hidden=\"true\"></span> Developer API\r\n        ");
         }));

@@ -110,25 +110,25 @@ public class CopyToClipboardButton : ComponentBase
     {
         // Description longer than 30 characters is cut to 30 and given an ellipsis; a trailing
         // space is dropped first, e.g. a 40-char text whose 30th char is a space becomes 29 chars
-        // plus "...". Null or short descriptions pass unchanged.
-        if (description?.Length > 30)
+        // plus "...". Null or short descriptions pass unchanged. The parameter itself stays whole,
+        // so every click cuts the full text.
+        var copiedDescription = description;
+        if (copiedDescription?.Length > 30)
         {
-            // This overwrites the parameter itself, so a later click works on the shortened value
-            // until the parent sets it again.
-            description = description?[..Math.Min(description.Length, 30)];
-            if (description.EndsWith(" "))
+            copiedDescription = copiedDescription?[..Math.Min(copiedDescription.Length, 30)];
+            if (copiedDescription.EndsWith(" "))
             {
-                description = description.Remove(description.Length - 1, 1) + "...";
+                copiedDescription = copiedDescription.Remove(copiedDescription.Length - 1, 1) + "...";
             }
             else
             {
-                description += "...";
+                copiedDescription += "...";
             }
         }
 
         // Relies on a script-defined clipboardCopy.setClipboard function; if it is missing the
         // call throws and the error state is shown.
-        await JSRuntime.InvokeVoidAsync("clipboardCopy.setClipboard", MyNavigationManager.Uri, title, description,
+        await JSRuntime.InvokeVoidAsync("clipboardCopy.setClipboard", MyNavigationManager.Uri, title, copiedDescription,
             author);
     }
 
