@@ -8,7 +8,7 @@ public class _Imports : ComponentBase
     /// <summary>
     /// Empty by design; this type only exists to carry shared imports and renders nothing.
     /// </summary>
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
     }
 }

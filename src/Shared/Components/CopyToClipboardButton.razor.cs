@@ -19,19 +19,19 @@ public class CopyToClipboardButton : ComponentBase
     /// </summary>
     private ButtonData buttonData;
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "button");
-        __builder.AddAttribute(1, "class", buttonData.ButtonClass);
-        __builder.AddAttribute(2, "disabled", buttonData.IsDisabled);
-        __builder.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(ToClipboard)));
-        __builder.AddAttribute(4, "data-qa", "Copy-To-Clipboard-Button");
-        __builder.OpenElement(5, "i");
-        __builder.AddAttribute(6, "class", buttonData.FontAwesomeClass);
-        __builder.CloseElement();
-        __builder.AddContent(7, " ");
-        __builder.AddContent(8, buttonData.ButtonText);
-        __builder.CloseElement();
+        builder.OpenElement(0, "button");
+        builder.AddAttribute(1, "class", buttonData.ButtonClass);
+        builder.AddAttribute(2, "disabled", buttonData.IsDisabled);
+        builder.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(ToClipboard)));
+        builder.AddAttribute(4, "data-qa", "Copy-To-Clipboard-Button");
+        builder.OpenElement(5, "i");
+        builder.AddAttribute(6, "class", buttonData.FontAwesomeClass);
+        builder.CloseElement();
+        builder.AddContent(7, " ");
+        builder.AddContent(8, buttonData.ButtonText);
+        builder.CloseElement();
     }
     
     [Parameter] public string SuccessButtonClass { get; set; } = "btn btn-success";
