@@ -52,9 +52,7 @@ namespace CyvaVel.Blazor.Client.Components
             {
                 // Typed text is applied only on Enter; text that is not a number leaves the page
                 // unchanged.
-                var parsedPage = 1;
-
-                if (int.TryParse(TypedInPage, out parsedPage))
+                if (int.TryParse(TypedInPage, out var parsedPage))
                 {
                     await ChangePage(parsedPage);
                 }

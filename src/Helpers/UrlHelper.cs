@@ -14,9 +14,7 @@ namespace CyvaVel.Blazor.Client.Helpers
             }
 
             // Any remaining characters are URL-encoded for the path segment.
-            var url = $"Discussions/{HttpUtility.UrlEncode(productName)}";
-
-            return url;
+            return $"Discussions/{HttpUtility.UrlEncode(productName)}";
         }
 
         

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using System.Net.Http.Json;
 using Blazored.Toast.Services;
@@ -24,7 +25,7 @@ namespace CyvaVel.Blazor.Client.Pages
     /// Every visitor must be signed in; whether they may save or delete is decided separately in
     /// OnInitializedAsync.
     /// </summary>
-    [Microsoft.AspNetCore.Authorization.Authorize]
+    [Authorize]
     [Route("/gallery/{id}")]
     public class GalleryItem : ComponentBase
     {
@@ -56,7 +57,7 @@ namespace CyvaVel.Blazor.Client.Pages
         /// </summary>
         string decodedPayload { get; set; }
 
-        Microsoft.AspNetCore.Components.Forms.EditContext editContext;
+        EditContext editContext;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
@@ -448,7 +449,7 @@ namespace CyvaVel.Blazor.Client.Pages
         }
 
 
-        void HandleInvalidSubmit(Microsoft.AspNetCore.Components.Forms.EditContext context)
+        void HandleInvalidSubmit(EditContext context)
         {
             // Reached through EditForm's invalid-submit path. The details come from the
             // DataAnnotationsValidator messages rendered next to each field.

@@ -50,7 +50,7 @@ namespace CyvaVel.Blazor.Client.Pages
         /// Stays null until the first fetch succeeds, so a failed request leaves the loading
         /// indicator showing.
         /// </summary>
-        private PagedItems<SubscriptionItemDTO>? SubscriptionList { get; set; }
+        private PagedItems<SubscriptionItemDTO> SubscriptionList { get; set; }
 
         /// <summary>
         /// Sequence numbers must stay fixed literals per call site so the diff algorithm can match
@@ -255,15 +255,14 @@ namespace CyvaVel.Blazor.Client.Pages
             try
             {
                 // Any parse or navigation error falls to the outer catch and leaves the list null.
-                var q = HttpUtility.ParseQueryString(navigation.ToAbsoluteUri((navigation.Uri)).Query);
+                var q = HttpUtility.ParseQueryString(navigation.ToAbsoluteUri(navigation.Uri).Query);
                 page = q.Get("page") ?? "1";
 
                 try
                 {
                     // The page text is passed through as given; the server decides what an
                     // out-of-range page returns.
-                    var request = await http.GetFromJsonAsync<PagedItems<SubscriptionItemDTO>>($"api/subscription?page={page}");
-                    SubscriptionList = request;
+                    SubscriptionList = await http.GetFromJsonAsync<PagedItems<SubscriptionItemDTO>>($"api/subscription?page={page}");
                 }
                 catch (HttpRequestException httpEx)
                 {

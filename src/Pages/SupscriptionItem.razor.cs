@@ -448,9 +448,7 @@ namespace CyvaVel.Blazor.Client.Pages
                 {
                     // GetFromJsonAsync throws on a non-success status or malformed JSON. The catch
                     // below turns either case into an error toast.
-                    var getItem = await http.GetFromJsonAsync<SubscriptionItemDTO>($"api/subscription/{Id}");
-
-                    _item = getItem;
+                    _item = await http.GetFromJsonAsync<SubscriptionItemDTO>($"api/subscription/{Id}");
                 }
             }
             catch (Exception v)
@@ -572,7 +570,7 @@ namespace CyvaVel.Blazor.Client.Pages
                 // is checked.
                 testMessage = $"Too many attempts, please try again in 1 hour.";
 
-                ToastService.ShowWarning($"{testMessage}");
+                ToastService.ShowWarning(testMessage);
                 return;
             }
 
@@ -592,25 +590,25 @@ namespace CyvaVel.Blazor.Client.Pages
                     // DateTime.ToString() formats the time using the current culture.
                     testMessage = $"Test Message sent @ {DateTime.UtcNow.ToString()}";
 
-                    ToastService.ShowSuccess($"{testMessage}");
+                    ToastService.ShowSuccess(testMessage);
                 }
                 else
                 {
                     // ReasonPhrase may be empty or null, depending on the response, in which case
                     // the message ends after the comma.
                     testMessage = $"Test Message failed, {result.ReasonPhrase}";
-                    ToastService.ShowWarning($"{testMessage}");
+                    ToastService.ShowWarning(testMessage);
                 }
             }
             catch (OperationCanceledException)
             {
                 testMessage = $"The request was timed out after 30 seconds.";
-                ToastService.ShowWarning($"{testMessage}");
+                ToastService.ShowWarning(testMessage);
             }
             catch (Exception d)
             {
                 testMessage = $"An error occurred, {d.Message}";
-                ToastService.ShowError($"{testMessage}");
+                ToastService.ShowError(testMessage);
             }
             
         }

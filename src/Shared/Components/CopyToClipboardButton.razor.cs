@@ -24,7 +24,7 @@ public class CopyToClipboardButton : ComponentBase
         builder.OpenElement(0, "button");
         builder.AddAttribute(1, "class", buttonData.ButtonClass);
         builder.AddAttribute(2, "disabled", buttonData.IsDisabled);
-        builder.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(ToClipboard)));
+        builder.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToClipboard));
         builder.AddAttribute(4, "data-qa", "Copy-To-Clipboard-Button");
         builder.OpenElement(5, "i");
         builder.AddAttribute(6, "class", buttonData.FontAwesomeClass);
