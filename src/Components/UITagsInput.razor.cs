@@ -43,9 +43,9 @@ namespace CyvaVel.Blazor.Client.Components
           
                 // Commas separate several tags, e.g. "a,b" adds "a" and "b"; only the whole input
                 // is trimmed, so "a, b" stores " b".
-                string[] s = InputValue.Trim().Split(',');
+                string[] pieces = InputValue.Trim().Split(',');
 
-                foreach (var item in s)
+                foreach (var item in pieces)
                 {
                     // Empty pieces and exact duplicates are skipped; the comparison is
                     // case-sensitive.

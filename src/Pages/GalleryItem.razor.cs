@@ -332,11 +332,11 @@ namespace CyvaVel.Blazor.Client.Pages
                 system = gItem.system.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
                 tags = gItem.tags.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
             }
-            catch (Exception ERR)
+            catch (Exception ex)
             {
                 // Any failure above, whether loading, decoding or splitting, is reported as a
                 // toast instead of being left to break the page.
-                ToastService.ShowError("Error: " + ERR.Message, "Something went wrong on our side.");
+                ToastService.ShowError("Error: " + ex.Message, "Something went wrong on our side.");
             }
             
             if (gItem != null) editContext = new EditContext(gItem);
@@ -383,10 +383,10 @@ namespace CyvaVel.Blazor.Client.Pages
 
             //Encode ^ that
 
-            HttpResponseMessage dd = await http.PostAsJsonAsync("api/gallery/" + Id, gItem);
+            HttpResponseMessage response = await http.PostAsJsonAsync("api/gallery/" + Id, gItem);
             // Any non-success status is shown as a field-validation hint, because the server
             // response body is not read.
-            if (dd.IsSuccessStatusCode)
+            if (response.IsSuccessStatusCode)
             {
                 ToastService.ShowSuccess("Saved.", "");
                 // The page navigates back to the list only after a successful save, so a failed
@@ -403,9 +403,9 @@ namespace CyvaVel.Blazor.Client.Pages
         {
             ToastService.ShowInfo("Preparing to remove item.", "");
             // Called only from HandleConfirmDelete, after the user has confirmed in the modal.
-            HttpResponseMessage dd = await http.DeleteAsync("/api/gallery/" + id);
+            HttpResponseMessage response = await http.DeleteAsync("/api/gallery/" + id);
 
-            if (dd.IsSuccessStatusCode)
+            if (response.IsSuccessStatusCode)
             {
                 ToastService.ShowSuccess("Item removed.", "");
                 navigation.NavigateTo("/gallery");

@@ -48,8 +48,8 @@ namespace CyvaVel.Blazor.Client.Pages
             {
                 // The route has no page segment, so the page number is read from the query string
                 // and overwrites the parameter on every initialization.
-                NameValueCollection _queryString = HttpUtility.ParseQueryString(navigation.ToAbsoluteUri(navigation.Uri).Query);
-                page = _queryString.Get("page")??"1";
+                NameValueCollection queryString = HttpUtility.ParseQueryString(navigation.ToAbsoluteUri(navigation.Uri).Query);
+                page = queryString.Get("page")??"1";
                 try
                 {
                     // Only on success does the list leave null, so any failure leaves the page on

@@ -255,8 +255,8 @@ namespace CyvaVel.Blazor.Client.Pages
             try
             {
                 // Any parse or navigation error falls to the outer catch and leaves the list null.
-                var q = HttpUtility.ParseQueryString(navigation.ToAbsoluteUri(navigation.Uri).Query);
-                page = q.Get("page") ?? "1";
+                var query = HttpUtility.ParseQueryString(navigation.ToAbsoluteUri(navigation.Uri).Query);
+                page = query.Get("page") ?? "1";
 
                 try
                 {

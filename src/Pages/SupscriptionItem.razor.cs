@@ -451,9 +451,9 @@ namespace CyvaVel.Blazor.Client.Pages
                     _item = await http.GetFromJsonAsync<SubscriptionItemDTO>($"api/subscription/{Id}");
                 }
             }
-            catch (Exception v)
+            catch (Exception ex)
             {
-                ToastService.ShowError($"Error: {v.Message}");
+                ToastService.ShowError($"Error: {ex.Message}");
             }
         }
 
@@ -464,8 +464,8 @@ namespace CyvaVel.Blazor.Client.Pages
 
             // The URL uses the route Id, which is still "new" for a new item, while the body
             // carries the generated _item.id.
-            var save = await http.PostAsJsonAsync($"api/subscription/{this.Id}", _item);
-            if (save.IsSuccessStatusCode)
+            var response = await http.PostAsJsonAsync($"api/subscription/{this.Id}", _item);
+            if (response.IsSuccessStatusCode)
             {
                 ToastService.ShowSuccess($"Saved.");
                 // NavigateTo is called with forceLoad false and replace false. It does a
@@ -605,9 +605,9 @@ namespace CyvaVel.Blazor.Client.Pages
                 testMessage = $"The request was timed out after 30 seconds.";
                 ToastService.ShowWarning(testMessage);
             }
-            catch (Exception d)
+            catch (Exception ex)
             {
-                testMessage = $"An error occurred, {d.Message}";
+                testMessage = $"An error occurred, {ex.Message}";
                 ToastService.ShowError(testMessage);
             }
             
